@@ -8,10 +8,9 @@ if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null; then
   $sudo apt-get update && $sudo env DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb
 fi
 dotnet build tests
-for folder in src/bin/Debug/net48 tests/bin/Debug/net48; do
-  mkdir -p $folder/ConvertUtils
-  for tool in comp decomp; do mcs -out:$folder/ConvertUtils/$tool.exe stubs/ConvertUtils/$tool.cs; done
-done
+mkdir -p src/bin/Debug/net48/ConvertUtils
+for tool in comp decomp; do mcs -out:src/bin/Debug/net48/ConvertUtils/$tool.exe stubs/ConvertUtils/$tool.cs; done
+cp -r src/bin/Debug/net48/ConvertUtils tests/bin/Debug/net48/
 runner=${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 scratch=$(mktemp -d)
 cd tests/bin/Debug/net48
