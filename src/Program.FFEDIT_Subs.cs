@@ -174,7 +174,7 @@ namespace FFEDIT_Sub
             byte[] byts = File.ReadAllBytes(inFileC);
             // FF FE is the UTF-16 little-endian byte order mark. A file that starts with it is
             // treated as Unicode, and any other file as compressed.
-            if (byts[0] == 0xFF && byts[1] == 0xFE)
+            if (byts.Length > 1 && byts[0] == 0xFF && byts[1] == 0xFE)
             {
                 //unicode
                 utfRes = true;
@@ -336,9 +336,10 @@ namespace FFEDIT_Sub
             {
                 // CreateSubKey opens the key if it already exists, so running this again
                 // overwrites the values without failing.
-                key1 = key1.CreateSubKey(@"Microsoft Games\Train Simulator\1.0");
-                key1.SetValue("Path", orPath);
-                key1.SetValue("Dummy", "Dummy");
+                RegistryKey key2 = key1.CreateSubKey(@"Microsoft Games\Train Simulator\1.0");
+                key2.SetValue("Path", orPath);
+                key2.SetValue("Dummy", "Dummy");
+                key2.Close();
                 key1.Close();
                 success = true;
             }
@@ -369,12 +370,13 @@ namespace FFEDIT_Sub
                 string[] names = key1.GetValueNames();
                 if (names.Length > 0)
                 {
-                    // The first value naming an existing folder wins. If none exists, ruta keeps
-                    // the last value read.
+                    // The first value naming an existing folder wins. If none exists, ruta stays
+                    // "None".
                     for (int i = 0; i < names.Length; ++i)
                     {
                         ruta = key1.GetValue(names[i]).ToString();
                         if (Directory.Exists(ruta)) break;
+                        ruta = "None";
                     }
                 }
                 key1.Close();

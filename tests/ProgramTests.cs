@@ -60,6 +60,12 @@ namespace FFEDIT_Sub.Tests
             Assert.Equal("yes", trainCreated);
             Assert.Equal(0, new FileInfo(Path.Combine(orFolder, "train.exe")).Length);
 
+            // A registered folder that no longer exists counts as none.
+            using (RegistryKey folders = Registry.CurrentUser.CreateSubKey(@"Software\OpenRails\ORTS\Folders"))
+                folders.SetValue("Route", Path.Combine(orFolder, "gone"));
+            Assert.True(Program.createDummyReg(out trainCreated, out orPath));
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(entry))
+                Assert.Equal("Dummy", key.GetValue("Path"));
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\OpenRails");
             Assert.True(Program.createDummyReg(out trainCreated, out orPath));
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(entry))
