@@ -39,10 +39,9 @@ namespace FFEDIT_Sub
             string copyOutFile = "";
             string msts = mstsRegPresent();
 
-            bool dummyCreated;
             if (msts == "None")
             {
-                dummyCreated = createDummyReg(out tempRoute, out orRoute);
+                createDummyReg(out tempRoute, out orRoute);
             }
             sfmRun = false;
             string lstParameters = "Testing - Parameters List" + "\n\n";
@@ -65,7 +64,7 @@ namespace FFEDIT_Sub
 
                     string casLoad = vars[i];
                     callerId++;
-                    lstParameters = lstParameters + callerId + ' ' + '=' + ' ' + casLoad + '\n';
+                    lstParameters = lstParameters + callerId + " = " + casLoad + '\n';
 
                     if (callerId == 0)
                     {
@@ -79,7 +78,7 @@ namespace FFEDIT_Sub
                         // The tool paths are rebuilt from the executable's own folder rather than
                         // the current directory, so comp.exe and decomp.exe are found wherever the
                         // program is launched from.
-                        Program.appPath = Path.GetDirectoryName(casLoad);
+                        appPath = Path.GetDirectoryName(casLoad);
                         convertProgs = Path.Combine(appPath, @"ConvertUtils");
                         compPath = Path.Combine(convertProgs, @"comp.exe");
                         decompPath = Path.Combine(convertProgs, @"decomp.exe");
@@ -107,12 +106,10 @@ namespace FFEDIT_Sub
                         }
                         else
                         {
-                            int i3 = casLoad.IndexOf("/c");
-                            if (i3 != -1) mode = "comp";
+                            if (casLoad.IndexOf("/c") != -1) mode = "comp";
                             else
                             {
-                                int i4 = casLoad.IndexOf("/u");
-                                if (i4 != -1) mode = "uncomp";
+                                if (casLoad.IndexOf("/u") != -1) mode = "uncomp";
                             }
 
                         }
@@ -131,8 +128,7 @@ namespace FFEDIT_Sub
                     {
                         // "/X" in argument 4 shows the collected argument list before any work is
                         // done.
-                        int i5 = casLoad.IndexOf("/X");
-                        if (i5 != -1)
+                        if (casLoad.IndexOf("/X") != -1)
                         {
                             MessageBox.Show(lstParameters + "\n" + "\n" + "Press <OK> to continue.");
                         }
@@ -149,7 +145,7 @@ namespace FFEDIT_Sub
                         // exist first. In the unicode-named mode this step is skipped.
                         checkOutputFolder(copyOutFile);
                     }
-                    string prog_res = convertFile(copyInFile, copyOutFile, mode);
+                    convertFile(copyInFile, copyOutFile, mode);
                 }
                 else
                 {
@@ -210,8 +206,7 @@ namespace FFEDIT_Sub
             // arguments. p1 tells the tool the file type from its extension.
             procPar = p1 + '\"' + inFileC + "\" " + '\"' + outFileC + '\"';
 
-            Process proc;
-            proc = new Process();
+            Process proc = new Process();
             proc.StartInfo.WorkingDirectory = convertProgs;
             // The "runas" verb only takes effect because UseShellExecute is true. It asks to start
             // the converter elevated.
@@ -343,8 +338,7 @@ namespace FFEDIT_Sub
                 key1.Close();
                 success = true;
             }
-            if (success) return true;
-            else return false;
+            return success;
         }
 
         //===========================================================
@@ -353,8 +347,7 @@ namespace FFEDIT_Sub
 
         public static bool Win64Bit()
         {
-            if (IntPtr.Size == 8) return true;
-            else return false;
+            return IntPtr.Size == 8;
         }
 
         public static string[] getOpenRails()
