@@ -32,8 +32,8 @@ namespace FFEDIT_Sub
             //======================================
             compPath = Path.Combine(convertProgs, @"comp.exe");
             decompPath = Path.Combine(convertProgs, @"decomp.exe");
-            string tempRoute = "";
-            string orRoute = "";
+            string dummyTrainCreated = "";
+            string orPath = "";
             Int32 callerId = -1;
             string copyInFile = "";
             string copyOutFile = "";
@@ -41,7 +41,7 @@ namespace FFEDIT_Sub
 
             if (msts == "None")
             {
-                createDummyReg(out tempRoute, out orRoute);
+                createDummyReg(out dummyTrainCreated, out orPath);
             }
             sfmRun = false;
             string lstParameters = "Testing - Parameters List" + "\n\n";
@@ -62,13 +62,13 @@ namespace FFEDIT_Sub
                 for (int i = 0; i < vars.Length; i++)
                 {
 
-                    string casLoad = vars[i];
+                    string arg = vars[i];
                     callerId++;
-                    lstParameters = lstParameters + callerId + " = " + casLoad + '\n';
+                    lstParameters = lstParameters + callerId + " = " + arg + '\n';
 
                     if (callerId == 0)
                     {
-                        string fileName = System.IO.Path.GetFileName(casLoad);
+                        string fileName = System.IO.Path.GetFileName(arg);
                         // When launched under this file name, relative file arguments are resolved
                         // against the program folder and parameter validation is skipped.
                         if (fileName.ToLower() == "ffeditc_unicode.exe")
@@ -78,7 +78,7 @@ namespace FFEDIT_Sub
                         // The tool paths are rebuilt from the executable's own folder rather than
                         // the current directory, so comp.exe and decomp.exe are found wherever the
                         // program is launched from.
-                        appPath = Path.GetDirectoryName(casLoad);
+                        appPath = Path.GetDirectoryName(arg);
                         convertProgs = Path.Combine(appPath, @"ConvertUtils");
                         compPath = Path.Combine(convertProgs, @"comp.exe");
                         decompPath = Path.Combine(convertProgs, @"decomp.exe");
@@ -86,8 +86,8 @@ namespace FFEDIT_Sub
 
                     if (callerId == 1)
                     {
-                        if (sfmRun) copyInFile = Path.Combine(appPath, casLoad);
-                        else copyInFile = casLoad;
+                        if (sfmRun) copyInFile = Path.Combine(appPath, arg);
+                        else copyInFile = arg;
 
                     }
 
@@ -96,20 +96,20 @@ namespace FFEDIT_Sub
                         // Argument 2 is either the output path, given as "o:path", or the mode
                         // flag "/c" or "/u". When it is the mode flag, the output path is read
                         // from argument 3 instead.
-                        int i2 = casLoad.IndexOf("o:");
+                        int i2 = arg.IndexOf("o:");
                         if (i2 != -1)
                         {
                             // The "o:" marker may follow other text; everything after it is taken
                             // as the path. For example, "-o:C:\x\a.s" gives "C:\x\a.s".
-                            if (sfmRun) copyOutFile = Path.Combine(appPath, casLoad.Substring(i2 + 2));
-                            else copyOutFile = casLoad.Substring(i2 + 2);
+                            if (sfmRun) copyOutFile = Path.Combine(appPath, arg.Substring(i2 + 2));
+                            else copyOutFile = arg.Substring(i2 + 2);
                         }
                         else
                         {
-                            if (casLoad.IndexOf("/c") != -1) mode = "comp";
+                            if (arg.IndexOf("/c") != -1) mode = "comp";
                             else
                             {
-                                if (casLoad.IndexOf("/u") != -1) mode = "uncomp";
+                                if (arg.IndexOf("/u") != -1) mode = "uncomp";
                             }
 
                         }
@@ -117,18 +117,18 @@ namespace FFEDIT_Sub
 
                     if (callerId == 3)
                     {
-                        int i2 = casLoad.IndexOf("o:");
+                        int i2 = arg.IndexOf("o:");
                         if (i2 != -1)
                         {
-                            if (sfmRun) copyOutFile = Path.Combine(appPath, casLoad.Substring(i2 + 2));
-                            else copyOutFile = casLoad.Substring(i2 + 2);
+                            if (sfmRun) copyOutFile = Path.Combine(appPath, arg.Substring(i2 + 2));
+                            else copyOutFile = arg.Substring(i2 + 2);
                         }
                     }
                     if (callerId == 4)
                     {
                         // "/X" in argument 4 shows the collected argument list before any work is
                         // done.
-                        if (casLoad.IndexOf("/X") != -1)
+                        if (arg.IndexOf("/X") != -1)
                         {
                             MessageBox.Show(lstParameters + "\n" + "\n" + "Press <OK> to continue.");
                         }
@@ -306,9 +306,9 @@ namespace FFEDIT_Sub
 
         public static bool createDummyReg(out string dummyTrainCreated, out string orPath)
         {
-            var test = getOpenRails();
-            orPath = test[0];
-            dummyTrainCreated = test[1];
+            var openRails = getOpenRails();
+            orPath = openRails[0];
+            dummyTrainCreated = openRails[1];
             bool success = false;
             // When no Open Rails folder is found, the literal "Dummy" is stored as Path.
             if (orPath == "None")
